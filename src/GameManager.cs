@@ -28,6 +28,8 @@ public class GameManager : MonoBehaviour
     void Start()
     {
         candyScore = 60;
+        scoreText.text = candyScore.ToString();
+        Time.timeScale = 1;
         gameOn = true;
         // Other scripts reach the manager only through this static field, so calls made before
         // this Start runs find it unset.
