@@ -49,6 +49,7 @@ public class Object
     // As in Unity, a destroyed object equals null.
     public static bool operator ==(Object a, Object b) => a is null || a.destroyed ? b is null || b.destroyed : ReferenceEquals(a, b);
     public static bool operator !=(Object a, Object b) => !(a == b);
+    public override string ToString() => name + " (" + GetType().FullName + ")";
 }
 
 public class GameObject : Object
@@ -241,7 +242,7 @@ public struct Vector3
     public float x, y, z;
     public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
     public static Vector3 right => new Vector3(1, 0, 0);
-    public static Vector3 left => new Vector3(-1, 0, 0);
+    public static Vector3 left => right * -1;
     public float this[int i] => i == 0 ? x : i == 1 ? y : z;
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -260,7 +261,7 @@ public class Collider : Component { public Vector3 size; }
 
 public static class Physics
 {
-    // The nearest collider the ray enters, but none that holds its origin.
+    // The nearest collider ahead, but none that holds the origin.
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
     {
         float Side(Collider c, int i, int side) => (c.transform.position[i] + side * c.size[i] / 2 - origin[i]) / direction[i];
