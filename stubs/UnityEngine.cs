@@ -157,8 +157,8 @@ public static class Engine
 
     internal static GameObject[] Live() => objects.Where(o => !o.destroyed && o.activeSelf).ToArray();
 
-    internal static bool Overlap(Collider c, Vector3 p, Vector3 size) =>
-        Enumerable.Range(0, 3).All(i => Math.Abs(c.transform.position[i] - p[i]) < (c.size[i] + size[i]) / 2);
+    static bool Overlap(Collider a, Collider b) =>
+        Enumerable.Range(0, 3).All(i => Math.Abs(a.transform.position[i] - b.transform.position[i]) < (a.size[i] + b.size[i]) / 2);
 
     internal static void Resume(MonoBehaviour owner, IEnumerator routine, float due)
     {
@@ -186,7 +186,7 @@ public static class Engine
         }
 
         Collider[] c = Object.FindObjectsOfType<Collider>();
-        HashSet<(Collider, Collider)> now = c.SelectMany((a, i) => c.Skip(i + 1).Where(b => Overlap(a, b.transform.position, b.size)).Select(b => (a, b))).ToHashSet();
+        HashSet<(Collider, Collider)> now = c.SelectMany((a, i) => c.Skip(i + 1).Where(b => Overlap(a, b)).Select(b => (a, b))).ToHashSet();
         void Trigger(string message, IEnumerable<(Collider, Collider)> pairs)
         {
             foreach ((Collider a, Collider b) in pairs.ToArray())
@@ -206,9 +206,9 @@ public static class Engine
         hovered = hover;
         hover?.SendMessage("OnMouseOver");
 
-        var due = routines.Where(r => r.owner != null && r.due <= Time.time).ToArray();
-        routines = routines.Where(r => r.owner != null && r.due > Time.time).ToList();
-        Array.ForEach(due, r => Resume(r.owner, r.routine, r.due));
+        var due = routines.Where(r => r.owner != null).ToLookup(r => r.due <= Time.time);
+        routines = due[false].ToList();
+        due[true].ToList().ForEach(r => Resume(r.owner, r.routine, r.due));
         Input.down.Clear();
     }
 }
@@ -261,7 +261,7 @@ public class Collider : Component { public Vector3 size; }
 
 public static class Physics
 {
-    // The nearest collider ahead, but none that holds the origin.
+    // The nearest collider ahead: one that holds the origin was entered behind it.
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
     {
         float Side(Collider c, int i, int side) => (c.transform.position[i] + side * c.size[i] / 2 - origin[i]) / direction[i];
@@ -269,7 +269,7 @@ public static class Physics
         float Exit(Collider c) => Enumerable.Range(0, 3).Min(i => Math.Max(Side(c, i, -1), Side(c, i, 1)));
         hitInfo = new RaycastHit
         {
-            collider = Object.FindObjectsOfType<Collider>().Where(c => !Engine.Overlap(c, origin, new Vector3()) && Enter(c) <= Exit(c) && Exit(c) > 0).OrderBy(Enter).FirstOrDefault()
+            collider = Object.FindObjectsOfType<Collider>().Where(c => Enter(c) > 0 && Enter(c) <= Exit(c)).OrderBy(Enter).FirstOrDefault()
         };
         return hitInfo.collider != null;
     }
