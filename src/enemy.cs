@@ -40,6 +40,8 @@ public class enemy : MonoBehaviour
         if (health <= 0)
         {
             GameObject death = this.gameObject;
+            // Untagged, the dying enemy draws no fire and bullets pass it.
+            death.tag = "Untagged";
             GameManager.gManager.PlayDeath(death);
         }
     }

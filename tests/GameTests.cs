@@ -177,11 +177,13 @@ public class GameTests
     public void EnemyWalksLeftThenDiesInPlace()
     {
         enemy walker = enemies[0];
+        Place(1);
         float x = walker.transform.position.x - walker.speed;
         Run(1);
         walker.takeDamage(walker.health);
         Run(1.9f);
         Assert.Equal(x, walker.transform.position.x, 3);
+        Assert.Equal(0, walker.health);
         Assert.True(walker.transform.GetChild(1).gameObject.activeSelf);
         Run(0.2f);
         Assert.True(walker == null);
