@@ -32,7 +32,6 @@ public class TowerController : MonoBehaviour
             // The factor 10 only sets the length of the debug line. The raycast itself has no
             // distance limit.
             Vector3 rayDirection = transform.TransformDirection(Vector3.right) * 10.0f;
-            Ray ray = new Ray(transform.position, transform.position);
             RaycastHit hit;
             Debug.DrawRay(this.transform.position, rayDirection, Color.blue);
             // Only the first collider along the ray counts, so an enemy behind another object
@@ -41,7 +40,7 @@ public class TowerController : MonoBehaviour
             {
                 if (hit.collider.tag == "Enemy")
                 {
-                    GameObject fire = Instantiate(bulletPrefab, bulletPoint.transform.position, Quaternion.identity);
+                    Instantiate(bulletPrefab, bulletPoint.transform.position, Quaternion.identity);
                 }
             }
             // The timer resets even when nothing was hit, so the next check waits a full interval.
@@ -55,8 +54,7 @@ public class TowerController : MonoBehaviour
         health -= dmg;
         if (health <= 0)
         {
-            GameObject defeated = this.gameObject;
-            GameManager.gManager.Death(defeated);
+            GameManager.gManager.Death(gameObject);
         }
     }
 

@@ -39,10 +39,9 @@ public class enemy : MonoBehaviour
         health -= damage;
         if (health <= 0)
         {
-            GameObject death = this.gameObject;
             // Untagged, the dying enemy draws no fire and bullets pass it.
-            death.tag = "Untagged";
-            GameManager.gManager.PlayDeath(death);
+            gameObject.tag = "Untagged";
+            GameManager.gManager.PlayDeath(gameObject);
         }
     }
    

@@ -253,8 +253,6 @@ public struct Quaternion { public static Quaternion identity; }
 
 public struct Color { public static Color blue; }
 
-public struct Ray { public Ray(Vector3 origin, Vector3 direction) { } }
-
 public struct RaycastHit { public Collider collider; }
 
 public class Collider : Component { public Vector3 size; }
