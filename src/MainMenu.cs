@@ -15,7 +15,7 @@ public class MainMenu : MonoBehaviour
 
     public void RestartGame()
     {
-        SceneManager.LoadScene("Game"); ;
+        SceneManager.LoadScene("Game");
 
     }
 

@@ -23,7 +23,7 @@ public class Projectile : MonoBehaviour
             // Calls takeDamage by name, then destroys itself, so each bullet damages one enemy.
             hit.gameObject.SendMessage("takeDamage", damage);
             Debug.Log(hit.gameObject);
-            Destroy(this.transform.gameObject);
+            Destroy(gameObject);
 
         }
     }
