@@ -1,4 +1,4 @@
-// One test a job, on the example's scenes; one class, so tests never run at once.
+// One test per game feature, on the example's scenes; one class, so tests never run at once.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
